@@ -106,7 +106,7 @@ namespace AlveTor.SunShow {
 				this.timeZoneComboBox.Items.Add(thisTimeZone);
 				// Selecting the item raises SelectedIndexChanged, which sets the trial zone,
 				// rebuilds the longitude range and writes the settings.
-				if (thisTimeZone.StandardName == this.calculator.TrialTimeZone.StandardName) {
+				if (thisTimeZone.Id == this.calculator.TrialTimeZone.Id) {
 					this.timeZoneComboBox.SelectedItem = thisTimeZone;
 				}
 			}
