@@ -308,14 +308,17 @@ namespace AlveTor.SunShow.Tests
             using (SunShowForm form = Start(new SunShowForm()))
             {
                 string version = null;
+                DialogResult result = DialogResult.None;
                 using (CloseSoon(open => open is SunAbout, about => {
                     version = Find<Label>(about, "versionLabel").Text;
                     Find<Button>(about, "okButton").PerformClick();
+                    result = about.DialogResult;
                 }))
                 {
                     form.Menu.MenuItems[1].MenuItems[0].PerformClick();
                 }
                 Assert.Equal("Version " + typeof(SunShowForm).Assembly.GetName().Version, version);
+                Assert.Equal(DialogResult.OK, result);
             }
         }
 
