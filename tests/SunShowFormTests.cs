@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.Drawing;
 using System.IO;
 using System.Linq;
@@ -125,6 +126,19 @@ namespace AlveTor.SunShow.Tests
                 Assert.Equal(SunGraph.GraphTypes.RiseSet, Find<SunGraph>(form, "graph").GraphType);
                 Assert.DoesNotContain(Application.OpenForms.Cast<Form>(), open => open is SunSplash);
             }
+
+            // On the last day of a leap year the date slider reaches day 366 and the program starts.
+            string log = UseTempEventLog();
+            ProcessStartInfo start = new ProcessStartInfo("faketime", "\"2028-12-31 12:00:00\" mono \""
+                + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SunFact.exe") + "\"");
+            start.UseShellExecute = false;
+            using (Process program = Process.Start(start))
+            {
+                bool exited = program.WaitForExit(10000);
+                if (!exited)
+                    program.Kill();
+                Assert.False(exited, ReadEventLog(log));
+            }
         }
 
         [Fact]
@@ -213,6 +227,10 @@ namespace AlveTor.SunShow.Tests
                 Assert.Equal("West 45°", Find<Label>(form, "longitudeRightLabel").Text);
                 Assert.InRange(Time(form, "sunRiseTextBox").TotalHours, 7.5, 8.5);
                 Assert.Equal("-75", SavedValue(settingsFile, "Longitude"));
+
+                // West of the date line the range's left end wraps round to the East.
+                SelectZone(form, "Pacific/Pago_Pago");
+                Assert.Equal("165° East", Find<Label>(form, "longitudeLeftLabel").Text);
             }
         }
 

@@ -92,7 +92,11 @@ namespace AlveTor.General
 
                 // Logging here
                 char[] delimiters = new char[] { ',' };
-                string strNameAssembliesExecutingCode = System.Reflection.Assembly.GetCallingAssembly().FullName.ToString();
+                // The first frame outside this library names the reporting assembly, also when it
+                // called one of the shorter overloads.
+                string strNameAssembliesExecutingCode = new System.Diagnostics.StackTrace().GetFrames()
+                    .Select(frame => frame.GetMethod().Module.Assembly)
+                    .First(assembly => assembly != typeof(StandardErrorHandler).Assembly).FullName.ToString();
                 string[] strAssemblyName = strNameAssembliesExecutingCode.Split(delimiters);
 
                 System.Diagnostics.EventLog myEvent;
@@ -100,6 +104,7 @@ namespace AlveTor.General
                 // if that fails, the entry is lost silently.
                 myEvent = new System.Diagnostics.EventLog("Application", ".", strAssemblyName[0]);
                 myEvent.WriteEntry(Msg.ToString(), System.Diagnostics.EventLogEntryType.Error);
+                myEvent.Dispose();
             }
             catch (Exception ex2)
             {

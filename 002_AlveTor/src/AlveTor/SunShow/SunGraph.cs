@@ -358,8 +358,7 @@ namespace AlveTor.SunShow
         {
             int pen_index = -1;
             int pen_length = 0;
-            // Starts at index 1, so the first day's point is never included in any run.
-            for (int loop = 1; loop < points.Length; loop++)
+            for (int loop = 0; loop < points.Length; loop++)
             {
                 if (points[loop].IsEmpty)
                 {
@@ -459,6 +458,8 @@ namespace AlveTor.SunShow
             Pen bpen = new Pen(lgb);
             pevent.Graphics.DrawRectangle(bpen, this.ClientRectangle);
             pevent.Graphics.FillRectangle(lgb, this.ClientRectangle);
+            bpen.Dispose();
+            lgb.Dispose();
         }
 
         /// <summary>
@@ -466,6 +467,7 @@ namespace AlveTor.SunShow
         /// </summary>
         protected override void OnResize(EventArgs e)
         {
+            base.OnResize(e);
             this.Invalidate();
         }
     }

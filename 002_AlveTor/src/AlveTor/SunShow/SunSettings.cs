@@ -80,9 +80,15 @@ namespace AlveTor.SunShow
                     this.isValid = true;
                 }
                 XmlTextWriter writer = new XmlTextWriter(this.GetFullFileName(), Encoding.Unicode);
-                document.WriteContentTo(writer);
-                writer.Flush();
-                writer.Close();
+                try
+                {
+                    document.WriteContentTo(writer);
+                    writer.Flush();
+                }
+                finally
+                {
+                    writer.Close();
+                }
             }
             catch (Exception error)
             {

@@ -111,6 +111,7 @@ namespace AlveTor.SunShow {
 				}
 			}
 			this.initializeLongitudeTrackBar();
+			this.dateTrackBar.Maximum = this.calculator.Calendar.GetDaysInYear(this.calculator.Year);
 			// Setting Value raises ValueChanged, which fills in the sun facts for today.
 			this.dateTrackBar.Value = DateTime.Today.DayOfYear;
 			this.graph.DayOfYear = DateTime.Today.DayOfYear;
@@ -137,7 +138,7 @@ namespace AlveTor.SunShow {
 		protected string[] getLongitudeLabels(double longitude) {
 			string[] result = new string[2];
 			double thisLongitude = longitude;
-			if(longitude < -180) {thisLongitude = 180 - (longitude + 180);}
+			if(longitude < -180) {thisLongitude = 180 + (longitude + 180);}
 			// Wraps past the date line, so 190 becomes -170 and shows as "170° West".
 			if(longitude > 180) {thisLongitude = -180 + (longitude - 180);}
 			result[0] = Math.Abs(thisLongitude) + "°";
@@ -934,6 +935,7 @@ namespace AlveTor.SunShow {
 		private void aboutMenuItem_Click(object sender, EventArgs e) {
 			Form aboutForm = new SunAbout();
 			aboutForm.ShowDialog();
+			aboutForm.Dispose();
 		}
 
 		private void legendButton_Click(object sender, EventArgs e) {
