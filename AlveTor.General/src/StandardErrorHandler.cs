@@ -13,11 +13,11 @@ namespace AlveTor.General
     {
         public static void ProcessError(Exception ex)
         {
-            AlveTor.General.StandardErrorHandler.ProcessError(ex, "");
+            ProcessError(ex, "");
         }
         public static void ProcessError(Exception ex, String Message)
         {
-            AlveTor.General.StandardErrorHandler.ProcessError(ex, Message, null);
+            ProcessError(ex, Message, null);
         }
         /// <summary>
         /// Any failure while building or logging the report is swallowed, so this method never
@@ -31,64 +31,59 @@ namespace AlveTor.General
 
                 // Building output
                 Msg = new System.Text.StringBuilder();
-                System.Text.StringBuilder Msg_trp_2 = Msg;
-                Msg_trp_2.Append("Unexpected Error").Append("\r\n").Append("\r\n");
-                Msg_trp_2.Append("  Message:     ").Append(ex.Message).Append("\r\n");
-                Msg_trp_2.Append("  User:        ").Append(System.Security.Principal.WindowsIdentity.GetCurrent().Name).Append("\r\n");
-                Msg_trp_2.Append("  Source:      ").Append(ex.Source).Append("\r\n");
+                Msg.Append("Unexpected Error").Append("\r\n").Append("\r\n");
+                Msg.Append("  Message:     ").Append(ex.Message).Append("\r\n");
+                Msg.Append("  User:        ").Append(System.Security.Principal.WindowsIdentity.GetCurrent().Name).Append("\r\n");
+                Msg.Append("  Source:      ").Append(ex.Source).Append("\r\n");
                 // The Info section appears only for a non-null, non-empty message.
                 if (Message != null && Message.Length > 0)
                 {
-                    Msg_trp_2.Append("\r\n");
-                    Msg_trp_2.Append("  Info:        ").Append(Message).Append("\r\n");
+                    Msg.Append("\r\n");
+                    Msg.Append("  Info:        ").Append(Message).Append("\r\n");
                 }
 
                 // Web details are added only when a context is passed; the shorter overloads
                 // always pass null.
                 if (Context != null)
                 {
-                    Msg_trp_2.Append("\r\n");
-                    Msg_trp_2.Append("Web Attributes").Append("\r\n");
-                    Msg_trp_2.Append("  URL:         ").Append(Context.Request.Url.AbsoluteUri).Append("\r\n");
-                    Msg_trp_2.Append("  Client:      ").Append(Context.Request.UserHostName).Append("\r\n");
+                    Msg.Append("\r\n");
+                    Msg.Append("Web Attributes").Append("\r\n");
+                    Msg.Append("  URL:         ").Append(Context.Request.Url.AbsoluteUri).Append("\r\n");
+                    Msg.Append("  Client:      ").Append(Context.Request.UserHostName).Append("\r\n");
                 }
 
                 // SQL Server Exception
-                System.Data.SqlClient.SqlException myException = null;
+                System.Data.SqlClient.SqlException SqlEx = null;
 
                 // Only the exception itself or its direct inner exception is checked; a
                 // SqlException nested deeper is not reported.
                 if (ex is System.Data.SqlClient.SqlException)
                 {
-                    myException = (System.Data.SqlClient.SqlException)ex;
+                    SqlEx = (System.Data.SqlClient.SqlException)ex;
                 }
                 else if (ex.InnerException is System.Data.SqlClient.SqlException)
                 {
-                    myException = (System.Data.SqlClient.SqlException)ex.InnerException;
+                    SqlEx = (System.Data.SqlClient.SqlException)ex.InnerException;
                 }
 
-                if (myException != null)
+                if (SqlEx != null)
                 {
-                    System.Data.SqlClient.SqlException SqlEx = myException;
-
-                    Msg_trp_2.Append("\r\n");
-                    Msg_trp_2.Append("SQL Errors").Append("\r\n");
-                    Msg_trp_2.Append("  Procedure:   ").Append(SqlEx.Procedure).Append("\r\n");
-                    Msg_trp_2.Append("  Line Number: ").Append(SqlEx.LineNumber).Append("\r\n");
-                    Msg_trp_2.Append("  Number:      ").Append(SqlEx.Number).Append("\r\n");
-                    Msg_trp_2.Append("  Server:      ").Append(SqlEx.Server).Append("\r\n");
-                    Msg_trp_2.Append("  State:       ").Append(SqlEx.State).Append("\r\n");
-                    Msg_trp_2.Append("  Messages:    ").Append("\r\n");
+                    Msg.Append("\r\n");
+                    Msg.Append("SQL Errors").Append("\r\n");
+                    Msg.Append("  Procedure:   ").Append(SqlEx.Procedure).Append("\r\n");
+                    Msg.Append("  Line Number: ").Append(SqlEx.LineNumber).Append("\r\n");
+                    Msg.Append("  Number:      ").Append(SqlEx.Number).Append("\r\n");
+                    Msg.Append("  Server:      ").Append(SqlEx.Server).Append("\r\n");
+                    Msg.Append("  State:       ").Append(SqlEx.State).Append("\r\n");
+                    Msg.Append("  Messages:    ").Append("\r\n");
                     // Each entry in the Errors collection is listed on its own line.
-                    int loopTo = SqlEx.Errors.Count - 1;
-                    for (int j = 0; j <= loopTo; j++)
-                        Msg_trp_2.Append("             - ").Append(SqlEx.Errors[j].Message).Append("\r\n");
+                    for (int j = 0; j < SqlEx.Errors.Count; j++)
+                        Msg.Append("             - ").Append(SqlEx.Errors[j].Message).Append("\r\n");
                 }
 
-                Msg_trp_2.Append("\r\n");
-                Msg_trp_2.Append("Stack Trace").Append("\r\n");
-                Msg_trp_2.Append(ex.StackTrace);
-                Msg_trp_2 = null;
+                Msg.Append("\r\n");
+                Msg.Append("Stack Trace").Append("\r\n");
+                Msg.Append(ex.StackTrace);
 
                 // Logging here
                 char[] delimiters = new char[] { ',' };
@@ -96,7 +91,7 @@ namespace AlveTor.General
                 // called one of the shorter overloads.
                 string strNameAssembliesExecutingCode = new System.Diagnostics.StackTrace().GetFrames()
                     .Select(frame => frame.GetMethod().Module.Assembly)
-                    .First(assembly => assembly != typeof(StandardErrorHandler).Assembly).FullName.ToString();
+                    .First(assembly => assembly != typeof(StandardErrorHandler).Assembly).FullName;
                 string[] strAssemblyName = strNameAssembliesExecutingCode.Split(delimiters);
 
                 System.Diagnostics.EventLog myEvent;
@@ -106,7 +101,7 @@ namespace AlveTor.General
                 myEvent.WriteEntry(Msg.ToString(), System.Diagnostics.EventLogEntryType.Error);
                 myEvent.Dispose();
             }
-            catch (Exception ex2)
+            catch (Exception)
             {
             }
         }

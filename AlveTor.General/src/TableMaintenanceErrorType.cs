@@ -1,5 +1,4 @@
 using System;
-using StdLib = AlveTor.General;
 
 namespace AlveTor.General
 {

@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.CompilerServices;
 using System.Xml;
 using Microsoft.VisualBasic.CompilerServices;
 
@@ -23,7 +22,7 @@ namespace AlveTor.General
 
             // A null value leaves the element empty; other values are converted with the Visual
             // Basic string rules.
-            if ((Value != null))
+            if (Value != null)
             {
                 newElement.InnerText = Conversions.ToString(Value);
             }
@@ -40,11 +39,10 @@ namespace AlveTor.General
         {
             if (!(Value is DBNull))
             {
-                XMLGeneral.AddSimpleElement(ParentNode, Name, RuntimeHelpers.GetObjectValue(Value));
+                XMLGeneral.AddSimpleElement(ParentNode, Name, Value);
             }
 
-            XmlElement result = default(XmlElement);
-            return result;
+            return null;
         }
     }
 }
