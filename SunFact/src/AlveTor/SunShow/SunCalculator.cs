@@ -95,13 +95,13 @@ namespace AlveTor.SunShow
             // NOT the local timezone (as used by TimeSpan)
             long trialZoneOffSetTicks = TrialTimeZone.GetUtcOffset(date).Ticks;
 
-            double rotationFraction;
+            double daysFromComparisonDate;
             double MELOTS;
             double ELOPOTSA;
 
-            int yearPartCode;
+            int dateYear;
             int centuryQuotient;
-            int twentyYearGroupQuotient;
+            int yearOfCentury;
 
             double MELOTSCA;
             double MELOTSYA;
@@ -109,60 +109,60 @@ namespace AlveTor.SunShow
             double ELOPOTSYA;
 
             double equationOfTime;
-            double elipseLongitude;
-            double midnightRotationFraction;
+            double meanAnomaly;
+            double degreesPerDay;
 
             double latitudeRad = (TrialLatitude* Math.PI)/180;
 
             DateTime comparisonDate = new DateTime(year, 3, 23);
             // The day count is relative to 23 March of the same year, so it is negative for
             // earlier days.
-            rotationFraction = date.DayOfYear - comparisonDate.DayOfYear;
-            yearPartCode = date.Year;
+            daysFromComparisonDate = date.DayOfYear - comparisonDate.DayOfYear;
+            dateYear = date.Year;
 
-            // yearPartCode / 100 is integer division, so the quotient is already truncated; for
-            // example 2024 gives 20 here and 24 in the next line.
-            centuryQuotient = Convert.ToInt32(Math.Floor(Convert.ToDouble(yearPartCode / 100)));
-            twentyYearGroupQuotient = Convert.ToInt32(yearPartCode % 100);
+            // Integer division splits the year: for example 2024 gives 20 here and 24 in the next
+            // line.
+            centuryQuotient = dateYear / 100;
+            yearOfCentury = dateYear % 100;
 
             MELOTSCA = Math.Round(MELOTSCABase + MELOTSCA1 * Math.Floor(centuryQuotient*1D/4D), 3);
-            MELOTSYA = Math.Round(MELOTSYABase + MELOTSYA1 * Math.Floor(twentyYearGroupQuotient*1D/4D), 3);
+            MELOTSYA = Math.Round(MELOTSYABase + MELOTSYA1 * Math.Floor(yearOfCentury*1D/4D), 3);
 
             // Both quotients are non-negative for years in DateTime's range, so the % 4 indices
             // stay within the four-entry tables.
             MELOTS = MELOTSCA
-                + MELOTSCA2[centuryQuotient%4] + MELOTSYA + MELOTSYA2[twentyYearGroupQuotient%4];
-            midnightRotationFraction = 360/trueDaysInYear;
+                + MELOTSCA2[centuryQuotient%4] + MELOTSYA + MELOTSYA2[yearOfCentury%4];
+            degreesPerDay = 360/trueDaysInYear;
 
-            MELOTS = Math.Round(MELOTS + rotationFraction*midnightRotationFraction + MELOTSDA1, 3);
+            MELOTS = Math.Round(MELOTS + daysFromComparisonDate*degreesPerDay + MELOTSDA1, 3);
             // This wraps a non-positive angle into 0 to 360; it assumes the sum never falls below
             // -360.
             MELOTS = MELOTS > 0 ? MELOTS : 360 + MELOTS;
             MELOTS *= ((Math.PI)/180);
 
-            ELOPOTSCA = Math.Round(ELOPOTSCABase + ELOPOTSCA1*Math.Floor(Convert.ToDouble(centuryQuotient*1D/4)),2);
-            ELOPOTSYA = Math.Round(ELOPOTSYABase + ELOPOTSYA1 * Math.Floor(twentyYearGroupQuotient*1D/4),2);
+            ELOPOTSCA = Math.Round(ELOPOTSCABase + ELOPOTSCA1*Math.Floor(centuryQuotient*1D/4),2);
+            ELOPOTSYA = Math.Round(ELOPOTSYABase + ELOPOTSYA1 * Math.Floor(yearOfCentury*1D/4),2);
 
             ELOPOTSA = ELOPOTSCA
-                + ELOPOTSCA2[centuryQuotient%4] + ELOPOTSYA + ELOPOTSYA2[twentyYearGroupQuotient%4];
+                + ELOPOTSCA2[centuryQuotient%4] + ELOPOTSYA + ELOPOTSYA2[yearOfCentury%4];
             ELOPOTSA *= ((Math.PI)/180);
 
-            elipseLongitude
+            meanAnomaly
                 = MELOTS - ELOPOTSA;
 
-            double facilDate = MELOTS + elipseAdjustment*Math.Sin(elipseLongitude)
-                       + Math.PI/9000*Math.Sin(elipseLongitude*2);
+            double trueLongitude = MELOTS + elipseAdjustment*Math.Sin(meanAnomaly)
+                       + Math.PI/9000*Math.Sin(meanAnomaly*2);
 
-            double earthAxisAngle =
-                    Math.Asin(Math.Sin(facilDate)*0.39777);
-
-
-            double equationOfTime2
-                = facilDate - Math.Atan(Math.Sin(facilDate*2)/(23.2377 + Math.Cos(facilDate*2)));
+            double sunDeclination =
+                    Math.Asin(Math.Sin(trueLongitude)*0.39777);
 
 
+            double rightAscension
+                = trueLongitude - Math.Atan(Math.Sin(trueLongitude*2)/(23.2377 + Math.Cos(trueLongitude*2)));
 
-            equationOfTime = equationOfTime2 - MELOTS;
+
+
+            equationOfTime = rightAscension - MELOTS;
             // The mean time of rise is a quarter turn (90 degrees) of rotation less the longitude;
             // the mean time of set below uses 270 degrees.
             double meanTimeOfRise
@@ -170,23 +170,23 @@ namespace AlveTor.SunShow
 
             long rise
                 = computePhenomenon(meanTimeOfRise, PhenomenonType.Visible, PhenomenonPhase.Rise, equationOfTime,
-                                    latitudeRad, earthAxisAngle);
-            long firstLightLessVisible = computePhenomenon(meanTimeOfRise,
+                                    latitudeRad, sunDeclination);
+            long civilTwilightStart = computePhenomenon(meanTimeOfRise,
                                                            PhenomenonType.civilTwilight, PhenomenonPhase.Rise,
                                                            equationOfTime,
-                                                           latitudeRad, earthAxisAngle);
+                                                           latitudeRad, sunDeclination);
 
             double meanTimeOfSet
                 = (270 - TrialLongitude)*Math.PI/180;
             long set = computePhenomenon(meanTimeOfSet, PhenomenonType.Visible, PhenomenonPhase.Set, equationOfTime,
-                                         latitudeRad, earthAxisAngle);
+                                         latitudeRad, sunDeclination);
 
-            long lastLightLessVisible = computePhenomenon(meanTimeOfSet,
+            long civilTwilightEnd = computePhenomenon(meanTimeOfSet,
                                                           PhenomenonType.civilTwilight, PhenomenonPhase.Set,
                                                           equationOfTime,
-                                                          latitudeRad, earthAxisAngle);
+                                                          latitudeRad, sunDeclination);
 
-            return new SunFact(date, trialZoneOffSetTicks, rise, set, firstLightLessVisible, lastLightLessVisible);
+            return new SunFact(date, trialZoneOffSetTicks, rise, set, civilTwilightStart, civilTwilightEnd);
         }
 
         private long computePhenomenon(double meanTime, PhenomenonType phenomenonType, PhenomenonPhase phase,
@@ -221,7 +221,7 @@ namespace AlveTor.SunShow
             {
                 // Returning a whole day of ticks (864,000,000,000) marks a day on which the sun
                 // never reaches this altitude.
-                return 864000000000L;
+                return Constants.TICKS_IN_DAY;
             }
             if (cosHA < -1)
             {
@@ -232,7 +232,7 @@ namespace AlveTor.SunShow
 
             // Rise uses the negative arcsine branch and set the positive one, so the two events
             // straddle the mean time by the same amount.
-            int phase2 = ((int) phase == 0) ? -1 : 1;
+            int phaseSign = (phase == PhenomenonPhase.Rise) ? -1 : 1;
 
             double revolutionFraction = meanTime + Math.Asin(Math.Tan(latitude)*Math.Tan(sunDeclination) + descent
                                                                                                            /Math.Cos(
@@ -241,23 +241,21 @@ namespace AlveTor.SunShow
                                                                                                            /Math.Cos(
                                                                                                                sunDeclination
                                                                                                                ))
-                                         *phase2
+                                         *phaseSign
                                          + equationOfTime;
             // Converts radians of rotation into ticks, where a full turn of 2π equals one day of
             // 864,000,000,000 ticks; π therefore maps to twelve hours.
-            sunEvent = (long) Math.Round(864D*Math.Pow(10, 9)*revolutionFraction/(Math.PI*2));
+            sunEvent = (long) Math.Round(Constants.TICKS_IN_DAY*revolutionFraction/(Math.PI*2));
 
             return sunEvent;
         }
 
         public double getDefaultLongitude()
         {
-            double result;
             long trialZoneBaseOffSetTicks = TrialTimeZone.BaseUtcOffset.Ticks;
             // One hour of offset is 36,000,000,000 ticks, so ticks / 2,400,000,000 gives 15
             // degrees per hour; for example an offset of +2h (72,000,000,000 ticks) yields 30.
-            result = trialZoneBaseOffSetTicks/2400000000d;
-            return result;
+            return trialZoneBaseOffSetTicks/2400000000d;
         }
 
         public GregorianCalendar Calendar
