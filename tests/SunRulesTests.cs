@@ -40,7 +40,7 @@ namespace AlveTor.SunShow.Tests
             SunCalculator calculator = Calculator("Etc/UTC", 0, 80);
             SunFact june = calculator[172];
             Assert.False(june.DoesSunRiseAndSet);
-            Assert.False(june.DoesCivilTwighlightStartAndEnd);
+            Assert.False(june.DoesCivilTwilightStartAndEnd);
             Assert.Equal(Constants.TICKS_IN_DAY, june.DaylightTicksInDay);
             Assert.Equal(0, june.TwilightTicksInDay);
             SunFact december = calculator[355];
@@ -87,7 +87,7 @@ namespace AlveTor.SunShow.Tests
             Assert.Equal(6 * HOUR, normal.SunRise);
             Assert.Equal(22 * HOUR, normal.SunSet);
             Assert.Equal(16 * HOUR, normal.DaylightTicksInDay);
-            Assert.True(normal.DoesCivilTwighlightStartAndEnd);
+            Assert.True(normal.DoesCivilTwilightStartAndEnd);
             Assert.Equal(5 * HOUR, normal.CivilTwilightStart);
             Assert.Equal(2 * HOUR, normal.TwilightTicksInDay);
 
@@ -100,7 +100,7 @@ namespace AlveTor.SunShow.Tests
 
             SunFact noDay = new SunFact(day, HOUR, 0, 0, 0, 0);
             Assert.False(noDay.DoesSunRiseAndSet);
-            Assert.False(noDay.DoesCivilTwighlightStartAndEnd);
+            Assert.False(noDay.DoesCivilTwilightStartAndEnd);
             Assert.Equal(0, noDay.DaylightTicksInDay);
             Assert.Equal(0, noDay.TwilightTicksInDay);
         }
@@ -111,13 +111,13 @@ namespace AlveTor.SunShow.Tests
             DateTime day = new DateTime(2023, 6, 1);
             // Light all night: twilight fills what daylight leaves of the day.
             SunFact whiteNight = new SunFact(day, 0, 3 * HOUR, 21 * HOUR, Constants.TICKS_IN_DAY, Constants.TICKS_IN_DAY);
-            Assert.False(whiteNight.DoesCivilTwighlightStartAndEnd);
+            Assert.False(whiteNight.DoesCivilTwilightStartAndEnd);
             Assert.Equal(0, whiteNight.CivilTwilightStart);
             Assert.Equal(6 * HOUR, whiteNight.TwilightTicksInDay);
 
             // Twilight that spans more than a day is held to one day.
             SunFact longTwilight = new SunFact(day, 0, 0, 0, -2 * HOUR, 26 * HOUR);
-            Assert.True(longTwilight.DoesCivilTwighlightStartAndEnd);
+            Assert.True(longTwilight.DoesCivilTwilightStartAndEnd);
             Assert.Equal(Constants.TICKS_IN_DAY, longTwilight.TwilightTicksInDay);
         }
 

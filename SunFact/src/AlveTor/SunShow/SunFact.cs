@@ -13,7 +13,7 @@ namespace AlveTor.SunShow
         private DateTime date;
         private long daylightTicksInDay;
         private Boolean doesSunRiseAndSet;
-        private Boolean doesCivilTwighlightStartAndEnd;
+        private Boolean doesCivilTwilightStartAndEnd;
         private long sunRise;
         private long sunSet;
         private long twilightTicksInDay;
@@ -51,7 +51,7 @@ namespace AlveTor.SunShow
             {
                 this.civilTwilightStart = 0;
                 this.civilTwilightEnd = 0;
-                this.doesCivilTwighlightStartAndEnd = false;
+                this.doesCivilTwilightStartAndEnd = false;
                 // With no twilight times, twilight fills whatever the day leaves after daylight,
                 // e.g. 16 hours of daylight gives 8 hours of twilight.
                 if (Constants.TICKS_IN_DAY > this.daylightTicksInDay)
@@ -67,14 +67,14 @@ namespace AlveTor.SunShow
             {
                 this.civilTwilightStart = 0;
                 this.civilTwilightEnd = 0;
-                this.doesCivilTwighlightStartAndEnd = false;
+                this.doesCivilTwilightStartAndEnd = false;
                 this.twilightTicksInDay = 0;
             }
             else
             {
                 this.civilTwilightStart = civilTwilightStart + offset;
                 this.civilTwilightEnd = civilTwilightEnd + offset;
-                this.doesCivilTwighlightStartAndEnd = true;
+                this.doesCivilTwilightStartAndEnd = true;
                 // Twilight hours exclude daylight: a twilight span from 5:00 to 21:00 with 14
                 // hours of daylight gives 2 hours.
                 this.twilightTicksInDay = civilTwilightEnd - civilTwilightStart - this.daylightTicksInDay;
@@ -158,9 +158,9 @@ namespace AlveTor.SunShow
             get { return new DateTime(this.SunSet); }
         }
 
-        public Boolean DoesCivilTwighlightStartAndEnd 
+        public Boolean DoesCivilTwilightStartAndEnd 
         {
-            get { return this.doesCivilTwighlightStartAndEnd; }
+            get { return this.doesCivilTwilightStartAndEnd; }
         }
 
         public Boolean DoesSunRiseAndSet 

@@ -232,7 +232,7 @@ namespace AlveTor.SunShow
                             y = top + height * (Constants.TICKS_IN_DAY - calc.SunSet) / Constants.TICKS_IN_DAY;
                             sunSet[loop - 1] = new PointF(x, y);
                         }
-                        if (this.IncludeTwilight && calc.DoesCivilTwighlightStartAndEnd)
+                        if (this.IncludeTwilight && calc.DoesCivilTwilightStartAndEnd)
                         {
                             y = top + height * (Constants.TICKS_IN_DAY - calc.CivilTwilightStart) / Constants.TICKS_IN_DAY;
                             twilight[loop - 1] = new PointF(x, y);

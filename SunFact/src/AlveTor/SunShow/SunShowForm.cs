@@ -170,7 +170,7 @@ namespace AlveTor.SunShow {
 				this.sunSetTextBox.Text = "n/a";
 				this.sunRiseTextBox.Text = "n/a";
 			}
-			if(sunFact.DoesCivilTwighlightStartAndEnd){
+			if(sunFact.DoesCivilTwilightStartAndEnd){
 				this.civilTwilightStartTextBox.Text = sunFact.CivilTwilightStartTime.ToLongTimeString();
 				this.civilTwilightEndTextBox.Text = sunFact.CivilTwilightEndTime.ToLongTimeString();
 			} else {
