@@ -91,33 +91,31 @@ namespace AlveTor.SunShow
             Brush darkRed = Brushes.DarkRed;
             Brush dimGray = Brushes.DimGray;
             Brush orange = Brushes.Orange;
-            Brush mustard = Brushes.OliveDrab;
+            Brush oliveDrab = Brushes.OliveDrab;
             Brush purple = Brushes.Purple;
             Brush green = Brushes.Green;
             Brush black = Brushes.Black;
-            Brush steelBlue = Brushes.DarkSlateBlue;
-            Brush pastrie = Brushes.Brown;
-            Brush blue = Brushes.Navy;
+            Brush darkSlateBlue = Brushes.DarkSlateBlue;
+            Brush brown = Brushes.Brown;
+            Brush navy = Brushes.Navy;
             Brush background = Brushes.AliceBlue;
             Brush txt = Brushes.Black;
 
-            Pen bkColor = new Pen(darkRed, 2);
+            Pen axisPen = new Pen(darkRed, 2);
             Pen dateRangePen = new Pen(dimGray, .5f);
             Pen sunlightPen = new Pen(orange, 3);
-            Pen twilightPen = new Pen(mustard, 3);
+            Pen twilightPen = new Pen(oliveDrab, 3);
             Pen sunsetPen = new Pen(purple, 3);
             Pen twilightEndPen = new Pen(green, 3);
-            Pen txtcolor = new Pen(black);
-            Pen dayOfYearPen = new Pen(steelBlue);
-            Pen titleColor = new Pen(pastrie, 2.5f);
-            Pen legendpen = new Pen(blue, 4);
+            Pen dayOfYearPen = new Pen(darkSlateBlue);
+            Pen legendpen = new Pen(navy, 4);
 
             // This is the font we'll use for the scale
             Font small = new Font("Microsoft Sans Serif", 8.25f);
             // This is the font we'll use for the title
             Font title = new Font("Microsoft Sans Serif", 10, FontStyle.Bold);
             // And this font is lighter than the title
-            Font ripple = new Font("Microsoft Sans Serif", 8.25f);
+            Font legendFont = new Font("Microsoft Sans Serif", 8.25f);
             // The format for anything written
             StringFormat format = new StringFormat();
             // Align it to the left
@@ -151,8 +149,8 @@ namespace AlveTor.SunShow
                 e.Graphics.DrawLine(dateRangePen, left + 1, y, left + width, y);
             }
 
-            e.Graphics.DrawLine(bkColor, left, top + 1, left, top + height + 1);
-            e.Graphics.DrawLine(bkColor, left, top + height + 1, left + width, top + height + 1);
+            e.Graphics.DrawLine(axisPen, left, top + 1, left, top + height + 1);
+            e.Graphics.DrawLine(axisPen, left, top + height + 1, left + width, top + height + 1);
 
             // The selected day's marker uses the same scale as the plotted points, so it lines up
             // with that day's data.
@@ -174,7 +172,7 @@ namespace AlveTor.SunShow
             }
 
             format.Alignment = StringAlignment.Near;
-            e.Graphics.DrawString(title_text.ToString(), title, pastrie, left + 1, 3, format);
+            e.Graphics.DrawString(title_text.ToString(), title, brown, left + 1, 3, format);
 
             // Arrays are sized by the days in the year; entries left unset stay empty points and
             // mark gaps for drawLineSegments.
@@ -182,7 +180,7 @@ namespace AlveTor.SunShow
             PointF[] twilight = new PointF[daysInYear];
             PointF[] sunSet = new PointF[daysInYear];
             PointF[] twilightEnd = new PointF[daysInYear];
-            SunFact calc;
+            SunFact sunFact;
 
             switch (this.GraphType)
             {
@@ -190,19 +188,19 @@ namespace AlveTor.SunShow
                     // Days are 1-based for the calculator indexer and 0-based in the arrays.
                     for (loop = 1; loop <= daysInYear; loop++)
                     {
-                        calc = this.calculator[loop];
+                        sunFact = this.calculator[loop];
                         x = left + (width * loop / daysInYear);
                         if (this.IncludeSunlight)
                         {
                             // Longer daylight plots higher: a full day of ticks maps to top, zero
                             // to top plus height.
-                            y = top + (height * (Constants.TICKS_IN_DAY - calc.DaylightTicksInDay)
+                            y = top + (height * (Constants.TICKS_IN_DAY - sunFact.DaylightTicksInDay)
                                         / Constants.TICKS_IN_DAY);
                             sunLight[loop - 1] = new PointF(x, y);
                         }
                         if (this.IncludeTwilight)
                         {
-                            y = top + (height * (Constants.TICKS_IN_DAY - calc.TwilightTicksInDay)
+                            y = top + (height * (Constants.TICKS_IN_DAY - sunFact.TwilightTicksInDay)
                                         / Constants.TICKS_IN_DAY);
                             twilight[loop - 1] = new PointF(x, y);
                         }
@@ -219,24 +217,24 @@ namespace AlveTor.SunShow
                 case GraphTypes.RiseSet:
                     for (loop = 1; loop <= daysInYear; loop++)
                     {
-                        calc = this.calculator[loop];
+                        sunFact = this.calculator[loop];
                         x = left + (width * loop / daysInYear);
                         // Days with no rise and set, or no twilight times, leave empty points so
                         // the line breaks there instead of dropping to zero.
-                        if (this.IncludeSunlight && calc.DoesSunRiseAndSet)
+                        if (this.IncludeSunlight && sunFact.DoesSunRiseAndSet)
                         {
                             // A time of day maps to height the same way as a duration, so noon
                             // sits halfway up.
-                            y = top + height * (Constants.TICKS_IN_DAY - calc.SunRise) / Constants.TICKS_IN_DAY;
+                            y = top + height * (Constants.TICKS_IN_DAY - sunFact.SunRise) / Constants.TICKS_IN_DAY;
                             sunLight[loop - 1] = new PointF(x, y);
-                            y = top + height * (Constants.TICKS_IN_DAY - calc.SunSet) / Constants.TICKS_IN_DAY;
+                            y = top + height * (Constants.TICKS_IN_DAY - sunFact.SunSet) / Constants.TICKS_IN_DAY;
                             sunSet[loop - 1] = new PointF(x, y);
                         }
-                        if (this.IncludeTwilight && calc.DoesCivilTwilightStartAndEnd)
+                        if (this.IncludeTwilight && sunFact.DoesCivilTwilightStartAndEnd)
                         {
-                            y = top + height * (Constants.TICKS_IN_DAY - calc.CivilTwilightStart) / Constants.TICKS_IN_DAY;
+                            y = top + height * (Constants.TICKS_IN_DAY - sunFact.CivilTwilightStart) / Constants.TICKS_IN_DAY;
                             twilight[loop - 1] = new PointF(x, y);
-                            y = top + height * (Constants.TICKS_IN_DAY - calc.CivilTwilightEnd) / Constants.TICKS_IN_DAY;
+                            y = top + height * (Constants.TICKS_IN_DAY - sunFact.CivilTwilightEnd) / Constants.TICKS_IN_DAY;
                             twilightEnd[loop - 1] = new PointF(x, y);
                         }
                     }
@@ -265,7 +263,7 @@ namespace AlveTor.SunShow
                 int legendPadding = 4;
                 int legendTopPadding = 3;
                 int legendIndent = 16;
-                int legenSweetner = 2;
+                int legendTextSpacing = 2;
                 int lineCount = 1;
 
                 // One legend row for the date line, plus one per series in Hours or two per series
@@ -289,12 +287,12 @@ namespace AlveTor.SunShow
                 e.Graphics.FillRectangle(background, x, y, legendWidth, legendHeight);
 
                 float legendlinex = x + legendPadding;
-                float legendtextx = legendlinex + legendIndent + legenSweetner;
+                float legendtextx = legendlinex + legendIndent + legendTextSpacing;
                 float legendliney = y + legendTopPadding + 1;
 
                 e.Graphics.DrawLine(dayOfYearPen, legendlinex + legendIndent / 2, legendliney,
                     legendlinex + legendIndent / 2, legendliney + legendLineWidth - 5);
-                e.Graphics.DrawString("Date Line", ripple, txt, legendtextx,
+                e.Graphics.DrawString("Date Line", legendFont, txt, legendtextx,
                     legendliney, format);
                 switch (this.GraphType)
                 {
@@ -304,7 +302,7 @@ namespace AlveTor.SunShow
                             legendliney += legendLineWidth;
                             e.Graphics.DrawLine(sunlightPen, legendlinex, legendliney + legendLineWidth / 2,
                                 legendlinex + legendIndent, legendliney + legendLineWidth / 2);
-                            e.Graphics.DrawString("Total Hours Of Sunlight", ripple, txt,
+                            e.Graphics.DrawString("Total Hours Of Sunlight", legendFont, txt,
                                 legendtextx, legendliney, format);
                         }
                         if (this.IncludeTwilight)
@@ -312,7 +310,7 @@ namespace AlveTor.SunShow
                             legendliney += legendLineWidth;
                             e.Graphics.DrawLine(twilightPen, legendlinex, legendliney + legendLineWidth / 2,
                                 legendlinex + legendIndent, legendliney + legendLineWidth / 2);
-                            e.Graphics.DrawString("Total Hours Of Twilight", ripple, txt,
+                            e.Graphics.DrawString("Total Hours Of Twilight", legendFont, txt,
                                 legendtextx, legendliney, format);
                         }
                         break;
@@ -322,13 +320,13 @@ namespace AlveTor.SunShow
                             legendliney += legendLineWidth;
                             e.Graphics.DrawLine(sunlightPen, legendlinex, legendliney + legendLineWidth / 2,
                                 legendlinex + legendIndent, legendliney + legendLineWidth / 2);
-                            e.Graphics.DrawString("Sun Rise", ripple, txt,
+                            e.Graphics.DrawString("Sun Rise", legendFont, txt,
                                 legendtextx, legendliney, format);
 
                             legendliney += legendLineWidth;
                             e.Graphics.DrawLine(sunsetPen, legendlinex, legendliney + legendLineWidth / 2,
                                 legendlinex + legendIndent, legendliney + legendLineWidth / 2);
-                            e.Graphics.DrawString("Sun Set", ripple, txt,
+                            e.Graphics.DrawString("Sun Set", legendFont, txt,
                                 legendtextx, legendliney, format);
                         }
                         if (this.IncludeTwilight)
@@ -336,13 +334,13 @@ namespace AlveTor.SunShow
                             legendliney += legendLineWidth;
                             e.Graphics.DrawLine(twilightPen, legendlinex, legendliney + legendLineWidth / 2,
                                 legendlinex + legendIndent, legendliney + legendLineWidth / 2);
-                            e.Graphics.DrawString("Start Of Civil Twilight", ripple, txt,
+                            e.Graphics.DrawString("Start Of Civil Twilight", legendFont, txt,
                                 legendtextx, legendliney, format);
 
                             legendliney += legendLineWidth;
                             e.Graphics.DrawLine(twilightEndPen, legendlinex, legendliney + legendLineWidth / 2,
                                 legendlinex + legendIndent, legendliney + legendLineWidth / 2);
-                            e.Graphics.DrawString("End Of Civil Twilight", ripple, txt,
+                            e.Graphics.DrawString("End Of Civil Twilight", legendFont, txt,
                                 legendtextx, legendliney, format);
                         }
                         break;
@@ -356,34 +354,34 @@ namespace AlveTor.SunShow
         /// </summary>
         protected void drawLineSegments(Graphics graphics, Pen pen, PointF[] points)
         {
-            int pen_index = -1;
-            int pen_length = 0;
+            int segmentStart = -1;
+            int segmentLength = 0;
             for (int loop = 0; loop < points.Length; loop++)
             {
                 if (points[loop].IsEmpty)
                 {
                     // An empty point closes the current run, if any, and the next non-empty point
                     // starts a new one.
-                    if (pen_length > 0) // Save to DrawLines
+                    if (segmentLength > 0) // Save to DrawLines
                     {
-                        this.drawLineSegment(graphics, pen, points, pen_index, pen_length);
-                        pen_index = -1;
-                        pen_length = 0;
+                        this.drawLineSegment(graphics, pen, points, segmentStart, segmentLength);
+                        segmentStart = -1;
+                        segmentLength = 0;
                     }
                 }
                 else
                 {
-                    if (pen_length == 0)
+                    if (segmentLength == 0)
                     {
-                        pen_index = loop;
+                        segmentStart = loop;
                     }
-                    pen_length++;
+                    segmentLength++;
                 }
             }
             // Draws the final run that reaches the end of the array.
-            if (pen_length > 0) // Save to DrawLines
+            if (segmentLength > 0) // Save to DrawLines
             {
-                this.drawLineSegment(graphics, pen, points, pen_index, pen_length);
+                this.drawLineSegment(graphics, pen, points, segmentStart, segmentLength);
             }
         }
 
