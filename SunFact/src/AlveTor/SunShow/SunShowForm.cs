@@ -27,7 +27,7 @@ namespace AlveTor.SunShow {
 		private System.Windows.Forms.TextBox latitudeTextBox;
 		private System.Windows.Forms.Label latitudeLabel;
 		private System.Windows.Forms.TextBox longitudeTextBox;
-		private System.Windows.Forms.Label logitudeLabel;
+		private System.Windows.Forms.Label longitudeLabel;
 		private System.Windows.Forms.Label timeZoneLabel;
 		private System.Windows.Forms.GroupBox longitudeGroupBox;
 		private System.Windows.Forms.Label longitudeRightLabel;
@@ -42,16 +42,16 @@ namespace AlveTor.SunShow {
 		private System.Windows.Forms.Label latitudeLabel1;
 		private System.Windows.Forms.Label latitudeLabel5;
 		private System.Windows.Forms.Label latitudeLabel3;
-		private System.Windows.Forms.Label label7;
+		private System.Windows.Forms.Label timeZoneComboBoxLabel;
 		private SunGraph graph;
 		private System.Windows.Forms.TextBox civilTwilightStartTextBox;
 		private System.Windows.Forms.Label civilTwilightEndLabel;
 		private System.Windows.Forms.Label civilTwilightStartLabel;
 		private System.Windows.Forms.TextBox civilTwilightEndTextBox;
 		private MainMenu generalMainMenu;
-		private MenuItem menuItem3;
+		private MenuItem graphTypeMenuItem;
 		private MenuItem hoursMenuItem;
-		private MenuItem menuItem4;
+		private MenuItem graphContentsMenuItem;
 		private MenuItem sunlightContentsMenuItem;
 		private MenuItem twilightContentsMenuItem;
 		private MenuItem aboutMenuItem;
@@ -123,8 +123,8 @@ namespace AlveTor.SunShow {
 			int center = (int) this.calculator.getDefaultLongitude();
 			// The track bar holds tenths of a degree and spans 30° either side of the zone's
 			// default longitude. A center of -75 gives -1050 to -450, which is -105.0° to -45.0°.
-			this.longitudeTrackBar.Minimum = (int) (center * 10 - 300);
-			this.longitudeTrackBar.Maximum = (int) (center * 10 + 300);
+			this.longitudeTrackBar.Minimum = center * 10 - 300;
+			this.longitudeTrackBar.Maximum = center * 10 + 300;
 			string[] thisLabel =  this.getLongitudeLabels(this.longitudeTrackBar.Minimum/10);
 			this.longitudeLeftLabel.Text = thisLabel[0] + " " + thisLabel[1];
 			thisLabel =  this.getLongitudeLabels(center);
@@ -247,7 +247,7 @@ namespace AlveTor.SunShow {
 			this.daylightSavingLabel = new System.Windows.Forms.Label();
 			this.timeZoneLabel = new System.Windows.Forms.Label();
 			this.longitudeTextBox = new System.Windows.Forms.TextBox();
-			this.logitudeLabel = new System.Windows.Forms.Label();
+			this.longitudeLabel = new System.Windows.Forms.Label();
 			this.latitudeTextBox = new System.Windows.Forms.TextBox();
 			this.latitudeLabel = new System.Windows.Forms.Label();
 			this.sunRiseTextBox = new System.Windows.Forms.TextBox();
@@ -258,7 +258,7 @@ namespace AlveTor.SunShow {
 			this.sunSetTextBox = new System.Windows.Forms.TextBox();
 			this.longitudeGroupBox = new System.Windows.Forms.GroupBox();
 			this.longitudeCenterLabel = new System.Windows.Forms.Label();
-			this.label7 = new System.Windows.Forms.Label();
+			this.timeZoneComboBoxLabel = new System.Windows.Forms.Label();
 			this.timeZoneComboBox = new System.Windows.Forms.ComboBox();
 			this.longitudeRightLabel = new System.Windows.Forms.Label();
 			this.longitudeLeftLabel = new System.Windows.Forms.Label();
@@ -266,10 +266,10 @@ namespace AlveTor.SunShow {
 			this.graph = new SunGraph();
 			this.generalMainMenu = new System.Windows.Forms.MainMenu(this.components);
 			this.graphMenuItem = new System.Windows.Forms.MenuItem();
-			this.menuItem3 = new System.Windows.Forms.MenuItem();
+			this.graphTypeMenuItem = new System.Windows.Forms.MenuItem();
 			this.hoursMenuItem = new System.Windows.Forms.MenuItem();
 			this.riseSetMenuItem = new System.Windows.Forms.MenuItem();
-			this.menuItem4 = new System.Windows.Forms.MenuItem();
+			this.graphContentsMenuItem = new System.Windows.Forms.MenuItem();
 			this.sunlightContentsMenuItem = new System.Windows.Forms.MenuItem();
 			this.twilightContentsMenuItem = new System.Windows.Forms.MenuItem();
 			this.helpMenuItem = new System.Windows.Forms.MenuItem();
@@ -389,7 +389,7 @@ namespace AlveTor.SunShow {
 			this.trialDateGroupBox.Controls.Add(this.daylightSavingLabel);
 			this.trialDateGroupBox.Controls.Add(this.timeZoneLabel);
 			this.trialDateGroupBox.Controls.Add(this.longitudeTextBox);
-			this.trialDateGroupBox.Controls.Add(this.logitudeLabel);
+			this.trialDateGroupBox.Controls.Add(this.longitudeLabel);
 			this.trialDateGroupBox.Controls.Add(this.latitudeTextBox);
 			this.trialDateGroupBox.Controls.Add(this.latitudeLabel);
 			this.trialDateGroupBox.Controls.Add(this.sunRiseTextBox);
@@ -476,14 +476,14 @@ namespace AlveTor.SunShow {
 			this.longitudeTextBox.TabStop = false;
 			this.longitudeTextBox.TextAlign = System.Windows.Forms.HorizontalAlignment.Center;
 			// 
-			// logitudeLabel
+			// longitudeLabel
 			// 
-			this.logitudeLabel.ForeColor = System.Drawing.SystemColors.ControlText;
-			this.logitudeLabel.Location = new System.Drawing.Point(4, 44);
-			this.logitudeLabel.Name = "logitudeLabel";
-			this.logitudeLabel.Size = new System.Drawing.Size(64, 16);
-			this.logitudeLabel.TabIndex = 19;
-			this.logitudeLabel.Text = "Longitude";
+			this.longitudeLabel.ForeColor = System.Drawing.SystemColors.ControlText;
+			this.longitudeLabel.Location = new System.Drawing.Point(4, 44);
+			this.longitudeLabel.Name = "longitudeLabel";
+			this.longitudeLabel.Size = new System.Drawing.Size(64, 16);
+			this.longitudeLabel.TabIndex = 19;
+			this.longitudeLabel.Text = "Longitude";
 			// 
 			// latitudeTextBox
 			// 
@@ -568,7 +568,7 @@ namespace AlveTor.SunShow {
 			// longitudeGroupBox
 			// 
 			this.longitudeGroupBox.Controls.Add(this.longitudeCenterLabel);
-			this.longitudeGroupBox.Controls.Add(this.label7);
+			this.longitudeGroupBox.Controls.Add(this.timeZoneComboBoxLabel);
 			this.longitudeGroupBox.Controls.Add(this.timeZoneComboBox);
 			this.longitudeGroupBox.Controls.Add(this.longitudeRightLabel);
 			this.longitudeGroupBox.Controls.Add(this.longitudeLeftLabel);
@@ -590,13 +590,13 @@ namespace AlveTor.SunShow {
 			this.longitudeCenterLabel.Text = "0°";
 			this.longitudeCenterLabel.TextAlign = System.Drawing.ContentAlignment.TopCenter;
 			// 
-			// label7
+			// timeZoneComboBoxLabel
 			// 
-			this.label7.Location = new System.Drawing.Point(4, 28);
-			this.label7.Name = "label7";
-			this.label7.Size = new System.Drawing.Size(64, 20);
-			this.label7.TabIndex = 25;
-			this.label7.Text = "Time Zone";
+			this.timeZoneComboBoxLabel.Location = new System.Drawing.Point(4, 28);
+			this.timeZoneComboBoxLabel.Name = "timeZoneComboBoxLabel";
+			this.timeZoneComboBoxLabel.Size = new System.Drawing.Size(64, 20);
+			this.timeZoneComboBoxLabel.TabIndex = 25;
+			this.timeZoneComboBoxLabel.Text = "Time Zone";
 			// 
 			// timeZoneComboBox
 			// 
@@ -661,17 +661,17 @@ namespace AlveTor.SunShow {
 			// 
 			this.graphMenuItem.Index = 0;
 			this.graphMenuItem.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
-            this.menuItem3,
-            this.menuItem4});
+            this.graphTypeMenuItem,
+            this.graphContentsMenuItem});
 			this.graphMenuItem.Text = "&Graph";
 			// 
-			// menuItem3
+			// graphTypeMenuItem
 			// 
-			this.menuItem3.Index = 0;
-			this.menuItem3.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
+			this.graphTypeMenuItem.Index = 0;
+			this.graphTypeMenuItem.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
             this.hoursMenuItem,
             this.riseSetMenuItem});
-			this.menuItem3.Text = "Graph &Type";
+			this.graphTypeMenuItem.Text = "Graph &Type";
 			// 
 			// hoursMenuItem
 			// 
@@ -691,13 +691,13 @@ namespace AlveTor.SunShow {
 			this.riseSetMenuItem.Text = "&Rise  Set";
 			this.riseSetMenuItem.Click += new System.EventHandler(this.riseSetMenuItem_Click);
 			// 
-			// menuItem4
+			// graphContentsMenuItem
 			// 
-			this.menuItem4.Index = 1;
-			this.menuItem4.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
+			this.graphContentsMenuItem.Index = 1;
+			this.graphContentsMenuItem.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
             this.sunlightContentsMenuItem,
             this.twilightContentsMenuItem});
-			this.menuItem4.Text = "Graph &Contents";
+			this.graphContentsMenuItem.Text = "Graph &Contents";
 			// 
 			// sunlightContentsMenuItem
 			// 
@@ -879,13 +879,13 @@ namespace AlveTor.SunShow {
 		/// 87.
 		/// </summary>
 		private void positionLabel(Label label, int leftBuffer, double bodyPosition) {
-			int labelPostion = leftBuffer +(int)Math.Round(bodyPosition,0);
+			int labelPosition = leftBuffer +(int)Math.Round(bodyPosition,0);
 			if(label.TextAlign == ContentAlignment.BottomCenter || label.TextAlign == ContentAlignment.MiddleCenter|| label.TextAlign == ContentAlignment.TopCenter) {
-				labelPostion -= label.Width/2;
+				labelPosition -= label.Width/2;
 			}else if( label.TextAlign == ContentAlignment.BottomRight || label.TextAlign == ContentAlignment.MiddleRight|| label.TextAlign == ContentAlignment.TopRight) {
-				labelPostion -= label.Width;
+				labelPosition -= label.Width;
 			}
-			label.Location = new Point(labelPostion, label.Location.Y);
+			label.Location = new Point(labelPosition, label.Location.Y);
 		}
 
 		private void hoursMenuItem_Click(object sender, System.EventArgs e) {
