@@ -4,7 +4,6 @@ using System.IO;
 using System.Text;
 using System.Windows.Forms;
 using System.Xml;
-using System.Resources;
 
 namespace AlveTor.SunShow
 {
@@ -30,9 +29,9 @@ namespace AlveTor.SunShow
                 reader.DtdProcessing = DtdProcessing.Prohibit;
                 reader.MoveToContent();
                 document.Load(reader);
-                string strTimeZone = document.SelectSingleNode(("Settings/TimeZone")).InnerText;
+                string strTimeZone = document.SelectSingleNode("Settings/TimeZone").InnerText;
                 calculator.TrialTimeZone = TimeZoneInfo.FindSystemTimeZoneById(strTimeZone);
-                double longitude = double.Parse(document.SelectSingleNode(("Settings/Longitude")).InnerText);
+                double longitude = double.Parse(document.SelectSingleNode("Settings/Longitude").InnerText);
                 // A saved longitude is kept only within 30 degrees of the calculator's default;
                 // otherwise the current value stays.
                 if (longitude >= calculator.getDefaultLongitude() - 30
@@ -40,7 +39,7 @@ namespace AlveTor.SunShow
                 {
                     calculator.TrialLongitude = longitude;
                 }
-                double latitude = double.Parse(document.SelectSingleNode(("Settings/Latitude")).InnerText);
+                double latitude = double.Parse(document.SelectSingleNode("Settings/Latitude").InnerText);
                 // Latitude outside -90..90 is ignored, leaving the calculator value untouched.
                 if (latitude >= -90 && latitude <= 90)
                 {
@@ -67,16 +66,16 @@ namespace AlveTor.SunShow
                 // otherwise a fresh root and elements are built.
                 if (this.isValid)
                 {
-                    document.SelectSingleNode(("Settings/Latitude")).InnerText = calculator.TrialLatitude.ToString();
-                    document.SelectSingleNode(("Settings/Longitude")).InnerText = calculator.TrialLongitude.ToString();
-                    document.SelectSingleNode(("Settings/TimeZone")).InnerText = timeZone.Id;
+                    document.SelectSingleNode("Settings/Latitude").InnerText = calculator.TrialLatitude.ToString();
+                    document.SelectSingleNode("Settings/Longitude").InnerText = calculator.TrialLongitude.ToString();
+                    document.SelectSingleNode("Settings/TimeZone").InnerText = timeZone.Id;
                 }
                 else
                 {
-                    XmlNode settings = XMLGeneral.AddSimpleRoot(document, ("Settings"));
-                    XMLGeneral.AddSimpleElement(settings, ("Longitude"), calculator.TrialLongitude);
-                    XMLGeneral.AddSimpleElement(settings, ("Latitude"), calculator.TrialLatitude);
-                    XMLGeneral.AddSimpleElement(settings, ("TimeZone"), timeZone.Id);
+                    XmlNode settings = XMLGeneral.AddSimpleRoot(document, "Settings");
+                    XMLGeneral.AddSimpleElement(settings, "Longitude", calculator.TrialLongitude);
+                    XMLGeneral.AddSimpleElement(settings, "Latitude", calculator.TrialLatitude);
+                    XMLGeneral.AddSimpleElement(settings, "TimeZone", timeZone.Id);
                     this.isValid = true;
                 }
                 XmlTextWriter writer = new XmlTextWriter(this.GetFullFileName(), Encoding.Unicode);
