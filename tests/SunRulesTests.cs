@@ -6,7 +6,7 @@ using Xunit;
 
 namespace AlveTor.SunShow.Tests
 {
-    // The rules under the jobs: the calculator, one day's facts, the settings file and the graph.
+    // The rules under the main window: the calculator, one day's facts, the settings file and the graph.
     public class SunRulesTests
     {
         private const long HOUR = TimeSpan.TicksPerHour;

@@ -13,7 +13,7 @@ using Xunit;
 
 namespace AlveTor.SunShow.Tests
 {
-    // The jobs of the main window, driven through its own controls, menus and keys.
+    // What the main window does, driven through its own controls, menus and keys.
     public class SunShowFormTests
     {
         // A SunShowForm whose menu shortcuts can be pressed as the keyboard does.
